@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HideBigbanner : MonoBehaviour {
+	
+	void OnEnable(){
+		AdsUtility.hideBigBanner ();
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TotalCoinshandler : MonoBehaviour {
+	private int totalCoins;
+	public Text totalCoinsText;
+	// Use this for initialization
+	void OnEnable () {
+		totalCoins = PlayerPrefs.GetInt(MyGameConstants.XP,0);
+		totalCoinsText.text = totalCoins.ToString();
+	}
+
+}
