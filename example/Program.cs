@@ -79,6 +79,8 @@ public static class Program
 				if (slider != null) s += " value " + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
 				if (g.transform.position.magnitude > 0) s += " at " + g.transform.position;
 				if (g.transform.eulerAngles.magnitude > 0) s += " turned " + g.transform.eulerAngles;
+				Rigidbody body = g.GetComponent<Rigidbody>();
+				if (body != null && body.velocity.magnitude > 0) s += " pushed " + body.velocity;
 				Console.WriteLine(s);
 			}
 		foreach (string drawn in Engine.gui) Console.WriteLine("GUI " + drawn);
