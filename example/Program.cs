@@ -60,6 +60,8 @@ public static class Program
 		}
 	}
 
+	static string Number(float f) { return f.ToString("0.##", CultureInfo.InvariantCulture); }
+
 	static void Show(GameObject[] tops)
 	{
 		Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name + " (" + SceneManager.GetActiveScene().buildIndex + "), time scale " + Time.timeScale);
@@ -69,18 +71,21 @@ public static class Program
 				string s = "";
 				for (Transform t = g.transform; t != top.transform; t = t.parent) s += "  ";
 				s += g.name;
-				Text text = g.GetComponent<Text>();
-				Image image = g.GetComponent<Image>();
-				Button button = g.GetComponent<Button>();
-				Slider slider = g.GetComponent<Slider>();
-				if (text != null) s += " text \"" + text.text + "\"" + (text.color == Color.red ? " (red)" : "");
-				if (image != null) s += " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + (image.sprite != null ? " sprite " + image.sprite.name : "");
-				if (button != null && !button.interactable) s += " not interactable";
-				if (slider != null) s += " value " + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
 				if (g.transform.position.magnitude > 0) s += " at " + g.transform.position;
 				if (g.transform.eulerAngles.magnitude > 0) s += " turned " + g.transform.eulerAngles;
-				Rigidbody body = g.GetComponent<Rigidbody>();
-				if (body != null && body.velocity.magnitude > 0) s += " pushed " + body.velocity;
+				foreach (Component c in g.GetComponents<Component>())
+				{
+					if (c is Text) s += " text \"" + ((Text)c).text + "\"" + (((Text)c).color == Color.red ? " (red)" : "");
+					if (c is Image) s += " fill " + Number(((Image)c).fillAmount) + (((Image)c).sprite != null ? " sprite " + ((Image)c).sprite.name : "");
+					if (c is Button && !((Button)c).interactable) s += " not interactable";
+					if (c is Slider) s += " value " + Number(((Slider)c).value);
+					if (c is AudioSource && ((AudioSource)c).isPlaying) s += " plays " + (((AudioSource)c).clip != null ? ((AudioSource)c).clip.name : "") + " at volume " + Number(((AudioSource)c).volume);
+					if (c is Animation && ((Animation)c).isPlaying) s += " animating";
+					if (c is Animator) s += string.Concat(((Animator)c).floats.Select(f => " " + f.Key + " " + Number(f.Value)));
+					if (c is Rigidbody && ((Rigidbody)c).velocity.magnitude > 0) s += " pushed " + ((Rigidbody)c).velocity;
+					if (c is MapMarker && !((MapMarker)c).isActive) s += " off the minimap";
+					if (c is Behaviour && !((Behaviour)c).enabled) s += " " + c.GetType().Name + " off";
+				}
 				Console.WriteLine(s);
 			}
 		foreach (string drawn in Engine.gui) Console.WriteLine("GUI " + drawn);
