@@ -55,7 +55,7 @@ public static class Program
 			case "slide": Named(w[1]).GetComponent<Slider>().value = Seconds(w[2]); Engine.Frame(); break;
 			case "load": SceneManager.LoadScene(string.Join(" ", w.Skip(1))); Engine.Frame(); break;
 			case "prefs": foreach (var p in Engine.Prefs.OrderBy(p => p.Key)) Console.WriteLine(p.Key + " = " + p.Value); break;
-			case "show": Show(w.Length > 1 ? new[] { Named(w[1]) } : Engine.All().Where(g => g.transform.parent == null && g.activeSelf).ToArray()); break;
+			case "show": Show(w.Length > 1 ? new[] { Named(w[1]) } : Engine.All().Where(g => g.transform.parent == null && g.activeSelf && g.hideFlags == HideFlags.None).ToArray()); break;
 			default: Console.WriteLine("Commands: wait S, send OBJECT METHOD [ARG], key NAME, hold NAME S, touch OBJECT OTHER, slide OBJECT VALUE, show [OBJECT], prefs, load SCENE"); break;
 		}
 	}

@@ -64,7 +64,12 @@ namespace DG.Tweening
 
 		internal static void Add(Tween t)
 		{
-			if (updater == null) updater = new GameObject("[DOTween]").AddComponent<TweenUpdater>();
+			if (updater == null)
+			{
+				GameObject hidden = new GameObject("[DOTween]");
+				hidden.hideFlags = HideFlags.HideInHierarchy;
+				updater = hidden.AddComponent<TweenUpdater>();
+			}
 			updater.tweens.Add(t);
 		}
 

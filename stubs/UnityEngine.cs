@@ -13,6 +13,7 @@ namespace UnityEngine
 	{
 		string objectName;
 		internal bool destroyed;
+		public HideFlags hideFlags;
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 		public static void Destroy(Object obj)
 		{
@@ -25,6 +26,8 @@ namespace UnityEngine
 			go.keep = true;
 		}
 	}
+
+	public enum HideFlags { None, HideInHierarchy }
 
 	public sealed class GameObject : Object
 	{
