@@ -45,6 +45,7 @@ public static class Program
 
 	static void Run(string[] w)
 	{
+		if (w[0] == "send" && w[2] == "PurchaseSuccessful") throw new ArgumentException("a purchase is paid only through the billing service");
 		switch (w[0])
 		{
 			case "wait": Engine.Run(Seconds(w[1])); break;
