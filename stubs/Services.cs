@@ -3,7 +3,7 @@
 using System.Linq;
 using UnityEngine;
 
-public enum BigBannerPosition { Left, Right }
+public enum BigBannerPosition { Left }
 
 public interface RewardedVideoListenrer
 {

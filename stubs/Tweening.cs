@@ -7,7 +7,7 @@ using UnityEngine;
 namespace DG.Tweening
 {
 	public enum Ease { Linear }
-	public enum RotateMode { Fast, LocalAxisAdd }
+	public enum RotateMode { LocalAxisAdd }
 
 	public class Tween
 	{
@@ -47,10 +47,11 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
+		// LocalAxisAdd: adds the rotation to the local Euler angles over the duration.
 		public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
 		{
 			Vector3 start = target.localEulerAngles;
-			return new Tweener(duration, f => target.localEulerAngles = mode == RotateMode.LocalAxisAdd ? start + endValue * f : start + (endValue - start) * f);
+			return new Tweener(duration, f => target.localEulerAngles = start + endValue * f);
 		}
 
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween { return t; }

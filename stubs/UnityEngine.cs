@@ -124,7 +124,7 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+		public Transform parent { get { return parentTransform; } }
 
 		public void SetParent(Transform p)
 		{
@@ -387,7 +387,7 @@ namespace UnityEngine
 		public static float deltaTime;
 	}
 
-	public enum KeyCode { None, Escape, UpArrow, DownArrow, RightArrow, LeftArrow, Space, Return }
+	public enum KeyCode { None, Escape, UpArrow, RightArrow, LeftArrow }
 
 	public static class Input
 	{
@@ -420,7 +420,7 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("Open URL: " + url); }
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum FullScreenMovieControlMode { CancelOnInput }
 
 	public static class Handheld
 	{
@@ -489,7 +489,6 @@ namespace UnityEngine
 	{
 		public Vector3 eulerAngles;
 		public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = euler }; }
-		public override string ToString() { return eulerAngles.ToString(); }
 	}
 
 	public struct Color
@@ -609,7 +608,7 @@ namespace UnityEngine.AI
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable }
+	public enum ProductType { Consumable }
 }
 
 namespace UnityEngine.UI
