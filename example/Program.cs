@@ -76,16 +76,16 @@ public static class Program
 				if (g.transform.eulerAngles.magnitude > 0) s += " turned " + g.transform.eulerAngles;
 				foreach (Component c in g.GetComponents<Component>())
 				{
-					if (c is Text) s += " text \"" + ((Text)c).text + "\"" + (((Text)c).color == Color.red ? " (red)" : "");
-					if (c is Image) s += " fill " + Number(((Image)c).fillAmount) + (((Image)c).sprite != null ? " sprite " + ((Image)c).sprite.name : "");
-					if (c is Button && !((Button)c).interactable) s += " not interactable";
-					if (c is Slider) s += " value " + Number(((Slider)c).value);
-					if (c is AudioSource && ((AudioSource)c).isPlaying) s += " plays " + (((AudioSource)c).clip != null ? ((AudioSource)c).clip.name : "") + " at volume " + Number(((AudioSource)c).volume);
-					if (c is Animation && ((Animation)c).isPlaying) s += " animating";
-					if (c is Animator) s += string.Concat(((Animator)c).floats.Select(f => " " + f.Key + " " + Number(f.Value)));
-					if (c is Rigidbody && ((Rigidbody)c).velocity.magnitude > 0) s += " pushed " + ((Rigidbody)c).velocity;
-					if (c is MapMarker && !((MapMarker)c).isActive) s += " off the minimap";
-					if (c is Behaviour && !((Behaviour)c).enabled) s += " " + c.GetType().Name + " off";
+					if (c is Text text) s += " text \"" + text.text + "\"" + (text.color == Color.red ? " (red)" : "");
+					if (c is Image image) s += " fill " + Number(image.fillAmount) + (image.sprite != null ? " sprite " + image.sprite.name : "");
+					if (c is Button button && !button.interactable) s += " not interactable";
+					if (c is Slider slider) s += " value " + Number(slider.value);
+					if (c is AudioSource audio && audio.isPlaying) s += " plays " + (audio.clip != null ? audio.clip.name : "") + " at volume " + Number(audio.volume);
+					if (c is Animation animation && animation.isPlaying) s += " animating";
+					if (c is Animator animator) s += string.Concat(animator.floats.Select(f => " " + f.Key + " " + Number(f.Value)));
+					if (c is Rigidbody body && body.velocity.magnitude > 0) s += " pushed " + body.velocity;
+					if (c is MapMarker marker && !marker.isActive) s += " off the minimap";
+					if (c is Behaviour behaviour && !behaviour.enabled) s += " " + c.GetType().Name + " off";
 				}
 				Console.WriteLine(s);
 			}

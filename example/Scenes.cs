@@ -189,8 +189,7 @@ public static class Scenes
 		string item = halloween ? "BoneCollector" : n == 3 ? "map" : n == 4 ? "BombSite" : n == 5 ? "case" : null;
 		if (item != null)
 		{
-			lm.PickupItemAfterKillingEnemies = Obj(item, false, level, typeof(BoxCollider), typeof(MeshRenderer), typeof(MapMarker));
-			lm.PickupItemAfterKillingEnemies.GetComponent<Collider>().isTrigger = true;
+			lm.PickupItemAfterKillingEnemies = Trigger(item, false, level, typeof(MeshRenderer), typeof(MapMarker));
 			MapAndBriefCaseHandler handler = lm.PickupItemAfterKillingEnemies.AddComponent<MapAndBriefCaseHandler>();
 			handler.ArrowMap = arrowMap;
 			handler.ArrowBrief = arrowBrief;
@@ -200,7 +199,7 @@ public static class Scenes
 		{
 			foreach (string pickup in new[] { "Health", "EnergyDrink" })
 			{
-				PickupScript p = Trigger(pickup, level).AddComponent<PickupScript>();
+				PickupScript p = Trigger(pickup, true, level, typeof(MapMarker)).AddComponent<PickupScript>();
 				p.tag = pickup;
 				p.WarningTexts = new[] { "Your health is full" };
 				p.HealthTextUI = healthBar;
@@ -209,7 +208,7 @@ public static class Scenes
 		}
 		if (!halloween && n == 2)
 		{
-			foreach (GameObject prop in Enumerable.Range(1, 8).Select(i => Trigger("Prop" + i, level))) Fill(prop.AddComponent<Level2Props>(), "", typeof(AudioSource));
+			foreach (GameObject prop in Enumerable.Range(1, 8).Select(i => Trigger("Prop" + i, true, level, typeof(MapMarker)))) Fill(prop.AddComponent<Level2Props>(), "", typeof(AudioSource));
 		}
 		if (n == TimerLevel)
 		{
@@ -221,9 +220,10 @@ public static class Scenes
 		return level;
 	}
 
-	static GameObject Trigger(string name, GameObject parent)
+	// An object with a trigger collider, and the other components given.
+	static GameObject Trigger(string name, bool active, GameObject parent, params Type[] components)
 	{
-		GameObject go = Obj(name, true, parent, typeof(BoxCollider), typeof(MapMarker));
+		GameObject go = Obj(name, active, parent, components.Append(typeof(BoxCollider)).ToArray());
 		go.GetComponent<Collider>().isTrigger = true;
 		return go;
 	}
@@ -246,18 +246,16 @@ public static class Scenes
 		RotationHelper rotator = Obj("Rotator", true, null).AddComponent<RotationHelper>();
 		rotator.duration = 4;
 		rotator.rotation = 360;
-		GameObject trigger = Obj("Trigger", true, null, typeof(BoxCollider));
+		GameObject trigger = Trigger("Trigger", true, null);
 		trigger.transform.position = new Vector3(20, 0, 0);
-		trigger.GetComponent<Collider>().isTrigger = true;
 		EventCollisionTrigger events = trigger.AddComponent<EventCollisionTrigger>();
 		events.myEvent = new UnityEvent();
 		events.myEvent.AddListener(() => events.ApplyForce(10));
 		Obj("Ball", true, null, typeof(BoxCollider)).transform.position = new Vector3(20, 5, 0);
 		for (int i = 1; i <= 4; i++)
 		{
-			GameObject enemy = Obj("Enemy" + i, true, null, typeof(NavMeshAgent), typeof(Rigidbody), typeof(BoxCollider));
+			GameObject enemy = Trigger("Enemy" + i, true, null, typeof(NavMeshAgent), typeof(Rigidbody));
 			enemy.transform.position = new Vector3(20 + i * (i < 4 ? 1 : 5), 0, 0);
-			enemy.GetComponent<Collider>().isTrigger = true;
 			navMove move = enemy.AddComponent<navMove>();
 			move.waypoints = Path(enemy.transform.position, enemy.transform.position + new Vector3(0, 0, 3));
 		}

@@ -47,7 +47,6 @@ namespace SWS
 				float d = f * total;
 				int i = 0;
 				while (i < lengths.Length - 1 && d > lengths[i]) d -= lengths[i++];
-				if (lengths.Length == 0) { target.position = points[0]; return; }
 				Vector3 dir = points[i + 1] - points[i];
 				target.position = points[i] + dir * (lengths[i] > 0 ? d / lengths[i] : 0);
 				target.eulerAngles = new Vector3(0, (float)(System.Math.Atan2(dir.x, dir.z) * 180 / System.Math.PI), 0);
