@@ -566,12 +566,12 @@ public class Gameplay_Script_Handler : MonoBehaviour, IGSSInAppPurchases,Rewarde
 			}
 
 			if (HalloweenMode) {
-				if (PlayerPrefs.GetInt (MyGameConstants.currentLevelPrefHalloween, 1) == PlayerPrefs.GetInt (MyGameConstants.unlockedLevelPrefHalloween, 1)) {
+				if (PlayerPrefs.GetInt (MyGameConstants.currentLevelPrefHalloween, 1) == PlayerPrefs.GetInt (MyGameConstants.unlockedLevelPrefHalloween, 1) && selectedLevel_Prefs < totalLevels.Length - 1) {
 
 					PlayerPrefs.SetInt (MyGameConstants.unlockedLevelPrefHalloween, PlayerPrefs.GetInt (MyGameConstants.unlockedLevelPrefHalloween, 1) + 1);
 					unlockedLevel_Prefs = PlayerPrefs.GetInt (MyGameConstants.unlockedLevelPrefHalloween, 1);
 				}
-			} else if (PlayerPrefs.GetInt (MyGameConstants.currentLevelPref, 1) == PlayerPrefs.GetInt (MyGameConstants.unlockedLevelPref, 1)) {
+			} else if (PlayerPrefs.GetInt (MyGameConstants.currentLevelPref, 1) == PlayerPrefs.GetInt (MyGameConstants.unlockedLevelPref, 1) && selectedLevel_Prefs < totalLevels.Length - 1) {
 
 				PlayerPrefs.SetInt (MyGameConstants.unlockedLevelPref, PlayerPrefs.GetInt (MyGameConstants.unlockedLevelPref, 1) + 1);
 				unlockedLevel_Prefs = PlayerPrefs.GetInt (MyGameConstants.unlockedLevelPref, 1);

@@ -233,6 +233,27 @@ public class GameplayTests : Play
 		Assert.False(Active("rate_us_dialoug"));
 	}
 
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void CompletingTheLastLevelUnlocksNoLevelBeyondIt(bool halloween)
+	{
+		Start(10, halloween);
+		KillAll();
+		if (halloween)
+		{
+			Touch("BoneCollector", "Player");
+			Send("Gameplay", "AllEnemiesKilled");
+		}
+		Wait(2.1f);
+		Assert.True(Active("level_complete"));
+		Send("Gameplay", "next_button_pressed");
+		Wait(1.2f);
+		Assert.Equal(10, Pref(halloween ? MyGameConstants.unlockedLevelPrefHalloween : MyGameConstants.unlockedLevelPref));
+		Assert.True(Active(halloween ? "level_selectionHalloween" : "level_selection"));
+		Assert.DoesNotContain(log.ToString().Split('\n'), l => l.StartsWith("Error:") && l.Trim() != "Error: cls" && l.Trim() != "Error: hls");
+	}
+
 	[Fact]
 	public void HalloweenCoinThresholdsSkipOwnedCharacters()
 	{
