@@ -14,6 +14,7 @@ public static class Program
 		Scenes.Register();
 		SceneManager.LoadScene(0);
 		Engine.Frame();
+		Engine.Frame();
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -45,7 +46,7 @@ public static class Program
 
 	static void Run(string[] w)
 	{
-		if (w[0] == "send" && w[2] == "PurchaseSuccessful") throw new ArgumentException("a purchase is paid only through the billing service");
+		if (w[0] == "send" && (w[2] == "PurchaseSuccessful" || w[2] == "UnlockAllWeapons")) throw new ArgumentException("a purchase is paid only through the billing service");
 		switch (w[0])
 		{
 			case "wait": Engine.Run(Seconds(w[1])); break;
@@ -79,6 +80,7 @@ public static class Program
 					if (c is Text text) s += " text \"" + text.text + "\"" + (text.color == Color.red ? " (red)" : "");
 					if (c is Image image) s += " fill " + Number(image.fillAmount) + (image.sprite != null ? " sprite " + image.sprite.name : "");
 					if (c is Button button && !button.interactable) s += " not interactable";
+					if (c is WeaponBehavior weapon) s += " ammo " + weapon.ammo;
 					if (c is Slider slider) s += " value " + Number(slider.value);
 					if (c is AudioSource audio && audio.isPlaying) s += " plays " + (audio.clip != null ? audio.clip.name : "") + " at volume " + Number(audio.volume);
 					if (c is Animation animation && animation.isPlaying) s += " animating";

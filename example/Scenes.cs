@@ -107,7 +107,7 @@ public static class Scenes
 		Fill(store, "DoubleHealthBtn", typeof(Button));
 		Fill(weapons, "_unlockAllWeapons");
 		Fill(menus, "PlayButton main_menu_screen unlockAllButton unlockAllButtonHalloween rewardedAdsButton rewardedAdsButtonHalloween restore privacyButton aboutUsButton LockImageMode", typeof(Button));
-		Fill(Obj("TotalCoins", true, m).AddComponent<TotalCoinshandler>(), "");
+		Fill(Obj("TotalCoins", true, menus.main_menu_screen).AddComponent<TotalCoinshandler>(), "");
 	}
 
 	static GameObject Characters(MonoBehaviour screen)
@@ -120,6 +120,8 @@ public static class Scenes
 		s.costDetails = CharacterCosts.ToArray();
 		s.robotSprites = Many("Character", 6, false, screen.gameObject);
 		Fill(screen, "selectButton buyButton unloackAllButton rightArrow leftArrow backButton watchVideoButton yesButton noButton okButton", typeof(Button), typeof(Image), typeof(Animation));
+		s.ConfirmationText.text = "You want to buy this character?";
+		s.PurchaseText.text = "Character Purchased!";
 		return screen.gameObject;
 	}
 
@@ -155,6 +157,9 @@ public static class Scenes
 			skeleton.SkeletonParts = Many("SkeletonPart", 10, false, g.level_complete, typeof(Animation));
 			Obj("Head", true, skeleton.SkeletonParts[9], typeof(Animation));
 		}
+		g.InappLevelFail = Obj("InappLevelFail", false, hud);
+		g.GodMode = Obj("GodMode", true, g.InappLevelFail, typeof(Button));
+		g.DoubleDamage = Obj("DoubleDamage", true, g.InappLevelFail, typeof(Button));
 		Fill(g, "gp_1 gp_2 gp_3 WeaponChangeButton CrossHair", typeof(Button), typeof(Text));
 		GameObject grenades = Obj("GrenadeCount", true, hud, typeof(Text));
 		grenades.AddComponent<GernadeCountHandler>().Ref = weapons.weaponOrder[0].GetComponent<WeaponBehavior>();
@@ -195,7 +200,7 @@ public static class Scenes
 			handler.ArrowBrief = arrowBrief;
 		}
 		if (halloween && n == 10) lm.CutsceneSkeleton = Obj("CutsceneSkeleton", false, level);
-		if (!halloween && n == 1)
+		if (!halloween && (n == 1 || n == 2))
 		{
 			foreach (string pickup in new[] { "Health", "EnergyDrink" })
 			{
@@ -233,6 +238,16 @@ public static class Scenes
 		return points.Select(p => { GameObject w = Obj("Waypoint", true, null); w.transform.position = p; return w.transform; }).ToArray();
 	}
 
+	// An event object at x whose event pushes the enemies near it: the trigger near Enemy1..3, and a
+	// solid crate near Enemy4 for the collision path.
+	static void ForceEvent(GameObject source, float x)
+	{
+		source.transform.position = new Vector3(x, 0, 0);
+		EventCollisionTrigger events = source.AddComponent<EventCollisionTrigger>();
+		events.myEvent = new UnityEvent();
+		events.myEvent.AddListener(() => events.ApplyForce(10));
+	}
+
 	static void Demo()
 	{
 		GameObject camera = Obj("PathCamera", true, null);
@@ -246,11 +261,8 @@ public static class Scenes
 		RotationHelper rotator = Obj("Rotator", true, null).AddComponent<RotationHelper>();
 		rotator.duration = 4;
 		rotator.rotation = 360;
-		GameObject trigger = Trigger("Trigger", true, null);
-		trigger.transform.position = new Vector3(20, 0, 0);
-		EventCollisionTrigger events = trigger.AddComponent<EventCollisionTrigger>();
-		events.myEvent = new UnityEvent();
-		events.myEvent.AddListener(() => events.ApplyForce(10));
+		ForceEvent(Trigger("Trigger", true, null), 20);
+		ForceEvent(Obj("Crate", true, null, typeof(BoxCollider)), 42);
 		Obj("Ball", true, null, typeof(BoxCollider)).transform.position = new Vector3(20, 5, 0);
 		for (int i = 1; i <= 4; i++)
 		{

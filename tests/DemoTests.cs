@@ -70,9 +70,8 @@ public class DemoTests : Play
 		Assert.True(Find("Enemy3").GetComponent<Rigidbody>().velocity.x > 0);
 		Assert.Equal(new Vector3(), Find("Enemy4").GetComponent<Rigidbody>().velocity);
 		Assert.True(Find("Enemy4").GetComponent<NavMeshAgent>().enabled);
-		Find("Trigger").GetComponent<Collider>().isTrigger = false;
-		Find("Enemy2").GetComponent<Rigidbody>().velocity = new Vector3();
-		Touch("Trigger", "Ball");
-		Assert.True(Find("Enemy2").GetComponent<Rigidbody>().velocity.x > 0);
+		Touch("Crate", "Ball");
+		Assert.False(Find("Enemy4").GetComponent<NavMeshAgent>().enabled);
+		Assert.True(Find("Enemy4").GetComponent<Rigidbody>().velocity.x < 0);
 	}
 }

@@ -162,10 +162,9 @@ public class GameplayTests : Play
 	[Fact]
 	public void HealthPackAboveMaxLessTwentyOnlyWarns()
 	{
-		Start(1);
-		Model.player.hitPoints = 81;
+		Start(2);
 		Touch("Health", "Player");
-		Assert.Equal(81, Model.player.hitPoints);
+		Assert.Equal(100, Model.player.hitPoints);
 		Assert.Equal("Your health is full", Text("WarningTextBox"));
 		Wait(3);
 		Assert.False(Active("WarningTextBox"));
@@ -281,8 +280,8 @@ public class GameplayTests : Play
 		Assert.Equal(4, Pref(MyGameConstants.EnergyBars));
 		Assert.Equal(4 / 6f, Fill("LevelFailEnergyBar"));
 		Assert.False(Model.gameObject.activeSelf);
-		Assert.False(Game.GodMode.GetComponent<Button>().interactable);
-		Assert.True(Game.DoubleDamage.GetComponent<Button>().interactable);
+		Assert.False(Interactable("GodMode"));
+		Assert.True(Interactable("DoubleDamage"));
 		Gameplay_Script_Handler failed = Game;
 		Wait(2);
 		Send("Gameplay", "restart_game_play");

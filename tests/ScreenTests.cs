@@ -40,7 +40,9 @@ public class ScreenTests : Play
 		Assert.True(Active("buyButton"));
 		Assert.False(Active("selectButton"));
 		Send("RobotSelection", "BuyClicked");
+		Assert.Equal("You want to buy this character?", Text("ConfirmationText"));
 		Send("RobotSelection", "YesClicked");
+		Assert.Equal("Character Purchased!", Text("PurchaseText"));
 		Assert.Equal(1, Pref(MyGameConstants.robot1));
 		Assert.Equal("300", Text("totalCoinsText"));
 		Assert.True(Active("selectButton"));
@@ -276,6 +278,10 @@ public class ScreenTests : Play
 		PlayerPrefs.SetInt(MyGameConstants.XP, 700);
 		Menu();
 		Assert.Equal("700", Text("totalCoinsText"));
+		Send("Menus", "playButton_new");
+		Send("RobotSelection", "watchVideoToGetCoins");
+		Send("RobotSelection", "BackClicked");
+		Assert.Equal("1100", Text("totalCoinsText"));
 	}
 
 	[Fact]
