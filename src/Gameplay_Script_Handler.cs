@@ -108,7 +108,7 @@ public class Gameplay_Script_Handler : MonoBehaviour, IGSSInAppPurchases,Rewarde
 
         PlayerPrefs.SetInt("ChartBoastPart",1);
 
-        if (selectedLevel_Prefs <= totalLevels.Length) {
+        if (selectedLevel_Prefs < totalLevels.Length) {
 			loadNextLevel (selectedLevel_Prefs);
 		}
 
@@ -191,7 +191,7 @@ public class Gameplay_Script_Handler : MonoBehaviour, IGSSInAppPurchases,Rewarde
 		} else if (givedoublereward) {
 
 			xp = PlayerPrefs.GetInt(MyGameConstants.XP,0);
-			xp = xp + Menus_Script_Handler.msh.LevelCompleteReward[selectedLevel_Prefs] + Menus_Script_Handler.msh.LevelCompleteReward[selectedLevel_Prefs];
+			xp = xp + Menus_Script_Handler.msh.LevelCompleteReward[selectedLevel_Prefs];
 			Xpnew = Menus_Script_Handler.msh.LevelCompleteReward[selectedLevel_Prefs] + Menus_Script_Handler.msh.LevelCompleteReward[selectedLevel_Prefs];
 
 			Xptext.text = " " + xp.ToString ();
@@ -268,7 +268,7 @@ public class Gameplay_Script_Handler : MonoBehaviour, IGSSInAppPurchases,Rewarde
 	}
 
 	void LateUpdate(){
-		if (Input.GetKeyDown (KeyCode.Escape)) {
+		if (Input.GetKeyDown (KeyCode.Escape) && !level_complete_or_fail_event && !pause_dailoug.activeInHierarchy) {
 
 		    pause_game_play ();
 

@@ -6,7 +6,7 @@ public class MapAndBriefCaseHandler : MonoBehaviour {
 	public GameObject ArrowMap;
 	void OnTriggerEnter(Collider other)
 	{
-        if (Gameplay_Script_Handler.gsh.HalloweenMode)
+        if (Gameplay_Script_Handler.gsh.HalloweenMode && other.gameObject.tag.Equals("Player"))
         {
             if (gameObject.name.Equals("BoneCollector"))
             {

@@ -301,7 +301,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
 		if(SoundManager_Script._instance!=null)
 			SoundManager_Script._instance.buttonClickSound();
 
-		CustomAnalytics.logDesignEvent ("Rated_from_MainMenu");
+		CustomAnalytics.logDesignEvent ("MoreApps_from_MainMenu");
 		Application.OpenURL("https://play.google.com/store/apps/developer?id=Sample+Studio");//more appps link
 	}
 
@@ -427,7 +427,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
 		case 3://high
 			QualitySettings.SetQualityLevel (5, false);
 			QualitySettings.vSyncCount = 0;
-			QualitySettings.antiAliasing = 1;
+			QualitySettings.antiAliasing = 2;
 			lowButton.sprite = lowButton_OFF;
 			mediumButton.sprite = mediumButton_OFF;
 			highButton.sprite = highButton_ON;

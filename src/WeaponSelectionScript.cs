@@ -30,10 +30,10 @@ public class WeaponSelectionScript : MonoBehaviour {
 		PlayerPrefs.SetInt(MyGameConstants.weaponsPref+2, 1);
 		_lastSelectedWeapon = _currentWeapon = PlayerPrefs.GetInt(MyGameConstants.equippedWeapon, 0);
 		_weapons[_currentWeapon].transform.parent.gameObject.SetActive(true);
+		PriceText.text = _prices[_currentWeapon].ToString(); 
 		ChangeCurrentWeapon();
 		_dialogue.SetActive(true);
 		_notEnoughCoins.SetActive(false);
-		PriceText.text = _prices[_currentWeapon].ToString(); 
 		TotalCashText.text = MyGameConstants.getCash().ToString();
 	}
 	void OnEnable()

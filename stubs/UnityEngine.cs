@@ -448,6 +448,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Clamp(float value, float min, float max) { return Math.Max(min, Math.Min(max, value)); }
+		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 	}
 

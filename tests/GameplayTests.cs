@@ -137,6 +137,8 @@ public class GameplayTests : Play
 		Assert.True(Active("level_complete"));
 		Start(10, true);
 		KillAll();
+		Touch("BoneCollector", "Enemy1");
+		Assert.False(Active("CutsceneSkeleton"));
 		Touch("BoneCollector", "Player");
 		Assert.True(Active("CutsceneSkeleton"));
 		Wait(2);
@@ -324,6 +326,15 @@ public class GameplayTests : Play
 		Assert.False(Active("pause_dailoug"));
 		Assert.True(Active("gp_1"));
 		Assert.All(Model.Enemies.GetComponentsInChildren<AI>(), ai => Assert.True(ai.enabled && ai.spawned));
+		log.GetStringBuilder().Clear();
+		Engine.Press(KeyCode.Escape);
+		Engine.Press(KeyCode.Escape);
+		Assert.Equal(1, log.ToString().Split("Pause_screen").Length - 1);
+		Send("Gameplay", "resume_game_play");
+		Game.PlayerDied();
+		Wait(2);
+		Engine.Press(KeyCode.Escape);
+		Assert.False(Active("pause_dailoug"));
 	}
 
 	[Fact]
@@ -336,7 +347,7 @@ public class GameplayTests : Play
 		KillAll();
 		Wait(2.1f);
 		Send("Gameplay", "DoubleCoinRewardedVideoShow");
-		Assert.Equal(3 * Scenes.LevelRewards[8], Pref(MyGameConstants.XP));
+		Assert.Equal(2 * Scenes.LevelRewards[8], Pref(MyGameConstants.XP));
 		Assert.Equal(" " + 2 * Scenes.LevelRewards[8], Text("XpNewText"));
 	}
 

@@ -216,7 +216,7 @@ public class MenuTests : Play
 		Assert.Same(Menus.lowButton_ON, Menus.lowButton.sprite);
 		Send("Menus", "changeQuality_Settings", 3);
 		Assert.Equal(5, QualitySettings.GetQualityLevel());
-		Assert.Equal(1, QualitySettings.antiAliasing);
+		Assert.Equal(2, QualitySettings.antiAliasing);
 		Assert.Same(Menus.lowButton_OFF, Menus.lowButton.sprite);
 		Assert.Same(Menus.highButton_ON, Menus.highButton.sprite);
 		Send("Menus", "changeQuality_Settings", 2);
