@@ -42,7 +42,7 @@ public class CharacterHalloweenSel : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 
 		HideAllRobots();
 		SetTotalCoins();
-		ShowDetailsofGun(currentRobot);
+		ShowDetailsofRobot(currentRobot);
 		SwitchButtons(currentRobot);
 		HideUnlockAllButton();
 		ManageArrowButtons();
@@ -69,7 +69,7 @@ public class CharacterHalloweenSel : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 			button.GetComponent<Button>().interactable=val;
 		}
 	}
-	void ShowDetailsofGun(int index)
+	void ShowDetailsofRobot(int index)
 	{
 		robotSprites [index].SetActive (true);
 		stamina.fillAmount = staminaDetails [index];
@@ -186,18 +186,18 @@ public class CharacterHalloweenSel : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 		SoundManager_Script._instance.buttonClickSound ();
 		currentRobot += isLeft ? -1 : 1;
 		HideAllRobots ();
-		ShowDetailsofGun(currentRobot);
+		ShowDetailsofRobot(currentRobot);
 		SwitchButtons (currentRobot);	
 		ManageArrowButtons ();
 	}
 	public void OntoSpecificCharacter() {
-		int currentScene=0;
-		while (currentScene < costDetails.Length - 1 && totalCoins >= costDetails [currentScene + 1])
+		int targetRobot=0;
+		while (targetRobot < costDetails.Length - 1 && totalCoins >= costDetails [targetRobot + 1])
 		{
-			currentScene++;
+			targetRobot++;
 		}
 
-		for(int i=0;i<currentScene;i++)
+		for(int i=0;i<targetRobot;i++)
 		{
 			ArrowClicked (false);
 		}
@@ -280,7 +280,7 @@ public class CharacterHalloweenSel : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 			okButton.transform.localScale=new Vector3(0.8f,0.8f,0.8f);
 			HideAllRobots ();
 			SetTotalCoins();
-			ShowDetailsofGun (currentRobot);
+			ShowDetailsofRobot (currentRobot);
 			SwitchButtons (currentRobot);
 			HideUnlockAllButton ();
 			ManageArrowButtons ();

@@ -242,9 +242,9 @@ public class Gameplay_Script_Handler : MonoBehaviour, IGSSInAppPurchases,Rewarde
         showingPrimaryObjectives = true;
     }
     
-	void initializeObjective_Text(int temp)
+	void initializeObjective_Text(int objectiveIndex)
 	{
-		objectives.text = objectiveTexts [temp];
+		objectives.text = objectiveTexts [objectiveIndex];
 		objective_dailoug.SetActive (true);
 	}
 	public void TotalCountCheck()
@@ -258,8 +258,8 @@ public class Gameplay_Script_Handler : MonoBehaviour, IGSSInAppPurchases,Rewarde
 	public void showPrimaryObjectives (){
 		initializeObjective_Text();
 	}
-	public void showSecondaryObjectives(int temp){
-		initializeObjective_Text(temp);
+	public void showSecondaryObjectives(int objectiveIndex){
+		initializeObjective_Text(objectiveIndex);
 	}
 
 	public float  GetYRotation()

@@ -264,25 +264,25 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
             ModeUnlockText.SetActive(true);        
     }
 
-    public void aboutUsDialoug(bool temp){
+    public void aboutUsDialoug(bool show){
 
 		if(SoundManager_Script._instance!=null)
 		SoundManager_Script._instance.buttonClickSound();
 
-		if (temp == true)
+		if (show == true)
 			aboutUs_Dialoug.SetActive (true);
-		else if (temp == false)
+		else if (show == false)
 			aboutUs_Dialoug.SetActive (false);
 	}
 
-	public void settingsDialoug(bool temp){
+	public void settingsDialoug(bool show){
 
 		if(SoundManager_Script._instance!=null)
 			SoundManager_Script._instance.buttonClickSound();
 
-		if (temp == true)
+		if (show == true)
 			settings_Dialoug.SetActive (true);
-		else if (temp == false)
+		else if (show == false)
 			settings_Dialoug.SetActive (false);
 	}
 
@@ -402,12 +402,12 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
         robotSelectionHaloloween.SetActive(true);
         CharacterHalloweenSel.chs.OntoSpecificCharacter();
     }
-    public void changeQuality_Settings(int temp){
+    public void changeQuality_Settings(int quality){
 
 		if(SoundManager_Script._instance!=null)
 			SoundManager_Script._instance.buttonClickSound();
 
-		switch (temp) {
+		switch (quality) {
 		case 1://low
 			QualitySettings.SetQualityLevel (1, false);
 			QualitySettings.vSyncCount = 0;

@@ -45,7 +45,7 @@ public class RobotSelectionHandler : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 
 		HideAllRobots();
 		SetTotalCoins();
-		ShowDetailsofGun(currentRobot);
+		ShowDetailsofRobot(currentRobot);
 		SwitchButtons(currentRobot);
 		HideUnlockAllButton();
 		ManageArrowButtons();
@@ -78,7 +78,7 @@ public class RobotSelectionHandler : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 		watchVideoButton.GetComponent<Button>().interactable=val;
 
 	}
-	void ShowDetailsofGun(int index)
+	void ShowDetailsofRobot(int index)
 	{
 		robotSprites [index].SetActive (true);
 		stamina.fillAmount = staminaDetails [index];
@@ -238,27 +238,27 @@ public class RobotSelectionHandler : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 			Debug.Log (currentRobot);
 		}
 		HideAllRobots ();
-		ShowDetailsofGun(currentRobot);
+		ShowDetailsofRobot(currentRobot);
 		SwitchButtons (currentRobot);	
 		ManageArrowButtons ();
 	}
 	public void OntoSpecificCharacter() {
-		int currentScene=0;
+		int targetRobot=0;
 		if (totalCoins >= 2200 && totalCoins < 3100) {
-			currentScene = 1;
+			targetRobot = 1;
 		} else if (totalCoins >= 3100 && totalCoins < 5000) {
-			currentScene = 2;
+			targetRobot = 2;
 		} else if (totalCoins >= 5000 && totalCoins < 6200) {
-			currentScene = 3;
+			targetRobot = 3;
 		} else if (totalCoins >= 6200 && totalCoins < 7400) {
-			currentScene = 4;
+			targetRobot = 4;
 		} else if (totalCoins >= 7400) {
-			currentScene = 5;
+			targetRobot = 5;
 		} else {
-			currentScene = 0;
+			targetRobot = 0;
 		}
 
-		for(int i=0;i<currentScene;i++)
+		for(int i=0;i<targetRobot;i++)
 		{
 			ArrowClicked (false);
 		}
@@ -356,7 +356,7 @@ public class RobotSelectionHandler : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 			okButton.transform.localScale=new Vector3(0.8f,0.8f,0.8f);
 			HideAllRobots ();
 			SetTotalCoins();
-			ShowDetailsofGun (currentRobot);
+			ShowDetailsofRobot (currentRobot);
 			SwitchButtons (currentRobot);
 			HideUnlockAllButton ();
 			ManageArrowButtons ();

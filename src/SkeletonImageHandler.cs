@@ -6,19 +6,19 @@ public class SkeletonImageHandler : MonoBehaviour
 
 	void Start () 
 	{
-		int temp = 0;
-		while(temp<Gameplay_Script_Handler.gsh.selectedLevel_Prefs)
+		int part = 0;
+		while(part<Gameplay_Script_Handler.gsh.selectedLevel_Prefs)
 		{
-			SkeletonParts[temp].SetActive(true);
-			if(temp==Gameplay_Script_Handler.gsh.selectedLevel_Prefs-1)
+			SkeletonParts[part].SetActive(true);
+			if(part==Gameplay_Script_Handler.gsh.selectedLevel_Prefs-1)
 			{
-				SkeletonParts[temp].GetComponent<Animation>().Play();
+				SkeletonParts[part].GetComponent<Animation>().Play();
 				if(Gameplay_Script_Handler.gsh.selectedLevel_Prefs>9)
 				{
-					SkeletonParts[temp].transform.GetChild(0).GetComponent<Animation>().Play();
+					SkeletonParts[part].transform.GetChild(0).GetComponent<Animation>().Play();
 				}
 			}
-			temp++;
+			part++;
 		}
 	}
 }

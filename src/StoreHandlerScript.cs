@@ -45,16 +45,16 @@ public class StoreHandlerScript : MonoBehaviour, IGSSInAppPurchases, RewardedVid
 	{
 		WarningText.gameObject.SetActive(false);
 	}
-	public void BuyButtonClicked(int temp){
+	public void BuyButtonClicked(int pack){
 
 		
 		if(SoundManager_Script._instance != null) SoundManager_Script._instance.buttonClickSound();
 		if(!testing){
-			PELDERIXInAppPurchases.PurchaseItem(PELDERIXInAppPurchases.instance.SKUS[temp+1].ID, this);
+			PELDERIXInAppPurchases.PurchaseItem(PELDERIXInAppPurchases.instance.SKUS[pack+1].ID, this);
 		}
 		else{
 			CustomAnalytics.logDesignEvent("Five_Hundred_Cash");
-			MyGameConstants.AddCash(500*temp);
+			MyGameConstants.AddCash(500*pack);
 			cashText.text = MyGameConstants.getCash().ToString();
 
 		}
@@ -140,10 +140,10 @@ public class StoreHandlerScript : MonoBehaviour, IGSSInAppPurchases, RewardedVid
 		MyGameConstants.AddCash(200);
 		cashText.text = MyGameConstants.getCash().ToString();
 	}
-	public void WarningDialogue(bool temp)
+	public void WarningDialogue(bool show)
 	{
 		if(SoundManager_Script._instance != null) SoundManager_Script._instance.buttonClickSound();
-		TextDialogue.SetActive(temp);
+		TextDialogue.SetActive(show);
 	}
 
 	public void PurchaseSuccessful (string Id) {

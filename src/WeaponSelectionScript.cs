@@ -126,15 +126,15 @@ public class WeaponSelectionScript : MonoBehaviour {
 		}
 	}
 
-	public void onStoreClick(bool temp)
+	public void onStoreClick(bool show)
 	{
 		if(SoundManager_Script._instance != null) SoundManager_Script._instance.buttonClickSound();
-		_storeDialogue.SetActive(temp);
+		_storeDialogue.SetActive(show);
 
 		if(gameObject.activeInHierarchy)
 		{
-			_weapons[_currentWeapon].transform.parent.gameObject.SetActive(!temp);
-			_dialogue.SetActive(!temp);
+			_weapons[_currentWeapon].transform.parent.gameObject.SetActive(!show);
+			_dialogue.SetActive(!show);
 		}
 	
 	}
