@@ -591,12 +591,12 @@ public class Gameplay_Script_Handler : MonoBehaviour, IGSSInAppPurchases,Rewarde
             hide_all_game_play_buttons ();
 
             if (HalloweenMode) {
-				if (PlayerPrefs.GetInt (MyGameConstants.currentLevelPrefHalloween, 1) == 3 && PlayerPrefs.GetInt ("rateDialoug_show") != 1) {
-					PlayerPrefs.SetInt ("rateDialoug_show", 1);
+				if (PlayerPrefs.GetInt (MyGameConstants.currentLevelPrefHalloween, 1) == 3 && PlayerPrefs.GetInt (MyGameConstants.ratePref) != 1) {
+					PlayerPrefs.SetInt (MyGameConstants.ratePref, 1);
 					rate_us_dialoug.SetActive (true);
 				}
-			} else if (PlayerPrefs.GetInt (MyGameConstants.currentLevelPref, 1) == 3 && PlayerPrefs.GetInt ("rateDialoug_show") != 1) {
-				PlayerPrefs.SetInt ("rateDialoug_show", 1);
+			} else if (PlayerPrefs.GetInt (MyGameConstants.currentLevelPref, 1) == 3 && PlayerPrefs.GetInt (MyGameConstants.ratePref) != 1) {
+				PlayerPrefs.SetInt (MyGameConstants.ratePref, 1);
 				rate_us_dialoug.SetActive (true);
 			}
 			level_complete.SetActive (true);

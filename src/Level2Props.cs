@@ -15,7 +15,7 @@ public class Level2Props : MonoBehaviour {
 
             SoundManager.GetComponent<AudioSource>().Play();
 			Gameplay_Script_Handler.gsh.PickupCounter.GetComponent<Animation>().Play();
-			this.gameObject.GetComponent<MapMarker>().isActive = false;
+			gameObject.GetComponent<MapMarker>().isActive = false;
 			gameObject.GetComponent<MapMarker>().hide();
 			Gameplay_Script_Handler.gsh.PickupCounter.transform.GetChild(0).GetChild(0).GetComponent<Text>().text =  Gameplay_Script_Handler.gsh.Level2CollectionProps.ToString() + "/ 8";
 			gameObject.SetActive(false);		

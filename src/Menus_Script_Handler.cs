@@ -98,9 +98,9 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
         aboutUs_Text_UI.text = aboutUs_text;
         if (showSocialMediaButtons == false)
         {
-            for (int i = 0; i < (aboutUsDialoug_InteractiveButtons.Length); i++)
+            for (int i = 0; i < aboutUsDialoug_InteractiveButtons.Length; i++)
             {
-                (aboutUsDialoug_InteractiveButtons[i]).SetActive(false);
+                aboutUsDialoug_InteractiveButtons[i].SetActive(false);
             }
         }
         if (AdsUtility.areAdsRemoved())
@@ -128,13 +128,13 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
         {
             PlayerPrefs.SetInt(MyGameConstants.FirstTimeMM, 1);
             ImageFillerAmount = 6;
-            PlayerPrefs.SetInt(MyGameConstants.EnergyBars, ((int)ImageFillerAmount));
+            PlayerPrefs.SetInt(MyGameConstants.EnergyBars, (int)ImageFillerAmount);
             EnergyFiller.fillAmount = ImageFillerAmount / 6.0f;
             Debug.Log("ImageFillerAmount =" + ImageFillerAmount);
         }
         else
         {
-            ImageFillerAmount = PlayerPrefs.GetInt(MyGameConstants.EnergyBars, 0) * 1.0f;
+            ImageFillerAmount = PlayerPrefs.GetInt(MyGameConstants.EnergyBars, 0);
             EnergyFiller.fillAmount = ImageFillerAmount / 6.0f;
             Debug.Log("ImageFillerAmount =" + ImageFillerAmount);
         }
@@ -735,8 +735,8 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
         {
             CustomAnalytics.logDesignEvent("ThousandCoin_Purchased");
             Debug.Log("Adding Coins");
-            PlayerPrefs.SetInt(MyGameConstants.XP, ((PlayerPrefs.GetInt(MyGameConstants.XP, 0)) + 1200));
-            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, ((PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0)) + 1200));
+            PlayerPrefs.SetInt(MyGameConstants.XP, PlayerPrefs.GetInt(MyGameConstants.XP, 0) + 1200);
+            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0) + 1200);
             RobotSelectionHandler.rsh.SetTotalCoins();
         }
 
@@ -744,8 +744,8 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
         {
             CustomAnalytics.logDesignEvent("TwoThousandCoin_Purchased");
             Debug.Log("Adding Coins");
-            PlayerPrefs.SetInt(MyGameConstants.XP, ((PlayerPrefs.GetInt(MyGameConstants.XP, 0)) + 2500));
-            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, ((PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0)) + 2500));
+            PlayerPrefs.SetInt(MyGameConstants.XP, PlayerPrefs.GetInt(MyGameConstants.XP, 0) + 2500);
+            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0) + 2500);
             RobotSelectionHandler.rsh.SetTotalCoins();
         }
 
@@ -753,8 +753,8 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
         {
             CustomAnalytics.logDesignEvent("ThreeThousandCoin_Purchased");
             Debug.Log("Adding Coins");
-            PlayerPrefs.SetInt(MyGameConstants.XP, ((PlayerPrefs.GetInt(MyGameConstants.XP, 0)) + 3700));
-            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, ((PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0)) + 3700));
+            PlayerPrefs.SetInt(MyGameConstants.XP, PlayerPrefs.GetInt(MyGameConstants.XP, 0) + 3700);
+            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0) + 3700);
             RobotSelectionHandler.rsh.SetTotalCoins();
         }
 
@@ -762,8 +762,8 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
         {
             CustomAnalytics.logDesignEvent("FourThousandCoin_Purchased");
             Debug.Log("Adding Coins");
-            PlayerPrefs.SetInt(MyGameConstants.XP, ((PlayerPrefs.GetInt(MyGameConstants.XP, 0)) + 5300));
-            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, ((PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0)) + 5300));
+            PlayerPrefs.SetInt(MyGameConstants.XP, PlayerPrefs.GetInt(MyGameConstants.XP, 0) + 5300);
+            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0) + 5300);
             RobotSelectionHandler.rsh.SetTotalCoins();
         }
 
@@ -771,8 +771,8 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases, RewardedV
         {
             CustomAnalytics.logDesignEvent("FiveThousandCoin_Purchased");
             Debug.Log("Adding Coins");
-            PlayerPrefs.SetInt(MyGameConstants.XP, ((PlayerPrefs.GetInt(MyGameConstants.XP, 0)) + 6500));
-            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, ((PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0)) + 6500));
+            PlayerPrefs.SetInt(MyGameConstants.XP, PlayerPrefs.GetInt(MyGameConstants.XP, 0) + 6500);
+            PlayerPrefs.SetInt(MyGameConstants.totalCoinsEarned, PlayerPrefs.GetInt(MyGameConstants.totalCoinsEarned, 0) + 6500);
             RobotSelectionHandler.rsh.SetTotalCoins();
         }
 

@@ -18,7 +18,7 @@ public class RobotSelectionHandler : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 
 	public GameObject selectedImage;
 
-	private string unlockAllLRobots="com.ixvorio.battle.unknown.players.survival.shooting.game.unlock_all_characters";
+	private string unlockAllRobots="com.ixvorio.battle.unknown.players.survival.shooting.game.unlock_all_characters";
 
 	public static RobotSelectionHandler rsh;
 
@@ -167,14 +167,13 @@ public class RobotSelectionHandler : MonoBehaviour,IGSSInAppPurchases,RewardedVi
 	public void unlockAllButtonClicked()
 	{
 			SoundManager_Script._instance.buttonClickSound();
-			string selectedPID = unlockAllLRobots;
-			Debug.Log("Going to Purchase " + selectedPID);
-			PELDERIXInAppPurchases.PurchaseItem (selectedPID, this);
+			Debug.Log("Going to Purchase " + unlockAllRobots);
+			PELDERIXInAppPurchases.PurchaseItem (unlockAllRobots, this);
 	}
 
 	public void PurchaseSuccessful(string id)
 	{
-		if (id.Equals (unlockAllLRobots))
+		if (id.Equals (unlockAllRobots))
 		{
 			PlayerPrefs.SetInt (MyGameConstants.robot1, 1);
 			PlayerPrefs.SetInt (MyGameConstants.robot2, 1);

@@ -35,10 +35,10 @@ public class StoreHandlerScript : MonoBehaviour, IGSSInAppPurchases, RewardedVid
 	}
 	void CheckOtherStuff()
 	{
-		unlockAllLevels.interactable = (PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref, 1) == menuScript.level.Length) ? false : true;
+		unlockAllLevels.interactable = PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref, 1) != menuScript.level.Length;
 		unlockAllWeapons.interactable = (!menuScript.WeaponSelection.GetComponent<WeaponSelectionScript>().areAllWeaponsUnlocked());
 		Debug.Log("AreWeaponsUnlocked: " + (!menuScript.WeaponSelection.GetComponent<WeaponSelectionScript>().areAllWeaponsUnlocked()));
-		removeAds.interactable = (PlayerPrefs.GetInt("RemoveAds", 0) == 1) ? false : true;
+		removeAds.interactable = PlayerPrefs.GetInt("RemoveAds", 0) != 1;
 		unlockEverything.interactable = (unlockAllLevels.interactable || unlockAllWeapons.interactable || removeAds.interactable);
 	}
 	void Disable()

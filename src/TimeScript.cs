@@ -7,7 +7,6 @@ public class TimeScript : MonoBehaviour
 {
 	private float minutes;
 	private float seconds;
-	private float temp;
 	public Text TimerText;
 	public float TimerVal;
 	public bool mm_ss;
@@ -56,7 +55,7 @@ public class TimeScript : MonoBehaviour
 			minutes = Mathf.Floor(TimerVal / 60);
 			seconds = TimerVal % 60;
 			if(!Stop)
-				TimerText.text = string.Format("{0:00}:{1:00}", minutes, seconds).ToString();
+				TimerText.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 		}
 		else
 		{

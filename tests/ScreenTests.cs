@@ -81,7 +81,7 @@ public class ScreenTests : Play
 		Assert.Contains("not paid", log.ToString());
 		Assert.Equal(0, Pref(MyGameConstants.robot1));
 		RobotSelectionHandler rsh = RobotSelectionHandler.rsh;
-		rsh.PurchaseSuccessful((string)typeof(RobotSelectionHandler).GetField("unlockAllLRobots", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rsh));
+		rsh.PurchaseSuccessful((string)typeof(RobotSelectionHandler).GetField("unlockAllRobots", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rsh));
 		Assert.Equal(1, Pref(MyGameConstants.robot5));
 		Assert.False(Active("unloackAllButton"));
 		Assert.False(Interactable("StoreButton5"));
