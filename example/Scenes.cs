@@ -107,7 +107,7 @@ public static class Scenes
 		Fill(store, "DoubleHealthBtn", typeof(Button));
 		Fill(weapons, "_unlockAllWeapons");
 		Fill(menus, "PlayButton main_menu_screen unlockAllButton unlockAllButtonHalloween rewardedAdsButton rewardedAdsButtonHalloween restore privacyButton aboutUsButton LockImageMode", typeof(Button));
-		Fill(Obj("TotalCoins", true, menus.main_menu_screen).AddComponent<TotalCoinshandler>(), "");
+		Fill(Obj("TotalCoins", true, menus.main_menu_screen).AddComponent<TotalCoinsHandler>(), "");
 	}
 
 	static GameObject Characters(MonoBehaviour screen)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TotalCoinshandler : MonoBehaviour {
+public class TotalCoinsHandler : MonoBehaviour {
 	private int totalCoins;
 	public Text totalCoinsText;
 	// Use this for initialization
